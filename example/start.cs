@@ -74,7 +74,7 @@ public static class start
             button(menu.name + "/move", "Move").AddComponent<movebuildingbutton>().parenthud = menu.GetComponent<hud>();
             button(menu.name + "/rotate", "Rotate").AddComponent<rotatebuildingbutton>();
         }
-        foreach (string hidden in new[] { "indication", "QuitMessage", "bottom/BuildingMenu", "bottom/TileDrawMenu", "bottom/SystemMenu", "bottom/UnitMenu", "loadpanel", "savepanel", "buildingmenu0", "buildingmenu1" })
+        foreach (string hidden in new[] { "indication", "QuitMessage", "bottom/BuildingMenu", "bottom/TileDrawMenu", "bottom/UnitMenu", "loadpanel", "savepanel", "buildingmenu0", "buildingmenu1" })
             ui.FindChild(hidden).gameObject.SetActive(false);
 
         GameObject rig = make("cameracenter", null);
@@ -205,7 +205,14 @@ public static class start
             text = t.GetComponent<UISlider>().value.ToString(CultureInfo.InvariantCulture);
         string s = path.Length > 0 && (text.Length > 0 || t.GetComponent<UILabel>() != null) ? path + ": " + text + "\n" : "";
         if (t == ui)
-            s = "world: " + cameracenter.Instance.currentstatus + ", camera rig at " + cameracenter.Instance.transform.position + ", " + World.Instance.objects.Count + " objects\n";
+        {
+            cameracenter cc = cameracenter.Instance;
+            Vector3 c = cc.lastposition;
+            int tile = World.Instance.data[(int)c.x + (int)c.y * 256 + (int)c.z * 256 * 64];
+            s = "world: " + cc.currentstatus + ", camera rig at " + cc.transform.position + ", " + World.Instance.objects.Count + " objects, cursor cell " + c + " holds tile " + tile;
+            building b = cc.selectedBuilding != null ? cc.selectedBuilding.GetComponent<building>() : null;
+            s += b == null ? "\n" : ", selected " + b.id + " at (" + b.x + ", " + b.y + ", " + b.z + ") turned " + b.transform.eulerAngles.y + "\n";
+        }
         foreach (Transform child in t)
             if (child.gameObject.activeSelf)
                 s += look(child, path.Length > 0 ? path + "/" + child.name : child.name);
