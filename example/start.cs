@@ -16,7 +16,16 @@ public static class start
         build(args.Length > 0 ? args[0] : null);
         string line;
         while (!Application.quitting && (line = Console.ReadLine()) != null)
-            Console.Write(run(line));
+        {
+            try
+            {
+                Console.Write(run(line));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("cannot run \"" + line + "\": " + e.Message);
+            }
+        }
     }
 
     /// <summary>A fresh scene: a new world, or the save named by file.</summary>
@@ -43,36 +52,36 @@ public static class start
         label("TopUi/Right/people", "");
         label("indication/Content", "");
         label("QuitMessage/Sprite/Content", "");
-        button("QuitMessage/Sprite/save", "Save").AddComponent<quitmessagesavebutton>();
-        button("QuitMessage/Sprite/dontsave", "Don't Save").AddComponent<dontsavebutton>();
-        button("QuitMessage/Sprite/cancel", "Cancel").AddComponent<quitmessagecancel>();
+        label("QuitMessage/Sprite/save", "Save").AddComponent<quitmessagesavebutton>();
+        label("QuitMessage/Sprite/dontsave", "Don't Save").AddComponent<dontsavebutton>();
+        label("QuitMessage/Sprite/cancel", "Cancel").AddComponent<quitmessagecancel>();
         make("bottom/BuildingMenu", ui).AddComponent<buildingmenu>().grid = grid("bottom/BuildingMenu");
         string[] tiles = { "Grass", "Dirt", "Stone", "Sand" };
         for (int i = 0; i < tiles.Length; i++)
-            button("bottom/TileDrawMenu/" + tiles[i], tiles[i]).AddComponent<tileselectitem>().index = i;
-        button("bottom/SystemMenu/new", "New").AddComponent<newbutton>();
-        button("bottom/SystemMenu/save", "Save").AddComponent<savefilebutton>();
-        button("bottom/SystemMenu/load", "Load").AddComponent<loadfilebutton>();
-        button("bottom/SystemMenu/focus", "Focus").AddComponent<focusbutton>();
+            label("bottom/TileDrawMenu/" + tiles[i], tiles[i]).AddComponent<tileselectitem>().index = i;
+        label("bottom/SystemMenu/new", "New").AddComponent<newbutton>();
+        label("bottom/SystemMenu/save", "Save").AddComponent<savefilebutton>();
+        label("bottom/SystemMenu/load", "Load").AddComponent<loadfilebutton>();
+        label("bottom/SystemMenu/focus", "Focus").AddComponent<focusbutton>();
         make("bottom/UnitMenu", ui).AddComponent<unitmenu>().grid = grid("bottom/UnitMenu");
         make("loadpanel", ui).AddComponent<loadpanel>().grid = grid("loadpanel");
-        button("loadpanel/load", "Load").AddComponent<loadbutton>();
-        button("loadpanel/cancel", "Cancel").AddComponent<loadfilecancelbutton>();
+        label("loadpanel/load", "Load").AddComponent<loadbutton>();
+        label("loadpanel/cancel", "Cancel").AddComponent<loadfilecancelbutton>();
         make("savepanel", ui).AddComponent<savepanel>().grid = grid("savepanel");
         make("savepanel/input", ui).AddComponent<UIInput>().gameObject.AddComponent<savefileinput>();
-        button("savepanel/save", "Save").AddComponent<savebutton>();
-        button("savepanel/cancel", "Cancel").AddComponent<savefilecancelbutton>();
+        label("savepanel/save", "Save").AddComponent<savebutton>();
+        label("savepanel/cancel", "Cancel").AddComponent<savefilecancelbutton>();
         foreach (cameracenter.DrawingStatus s in new[] { cameracenter.DrawingStatus.Select, cameracenter.DrawingStatus.Drawing, cameracenter.DrawingStatus.Eraing, cameracenter.DrawingStatus.Change })
-            button("toolbar/" + s, s.ToString()).AddComponent<toolbarbutton>().status = s;
-        button("toolbar/Building", "Building").AddComponent<buildingbutton>();
+            label("toolbar/" + s, s.ToString()).AddComponent<toolbarbutton>().status = s;
+        label("toolbar/Building", "Building").AddComponent<buildingbutton>();
         GameObject[] menus = { make("buildingmenu0", ui), make("buildingmenu1", ui) };
-        button("buildingmenu0/createpeople", "Make Worker").AddComponent<createpeoplebutton>().parenthud = menus[0].AddComponent<hud>();
-        button("buildingmenu1/buttons/createunit", "Make Unit").AddComponent<createunitbutton>();
+        label("buildingmenu0/createpeople", "Make Worker").AddComponent<createpeoplebutton>().parenthud = menus[0].AddComponent<hud>();
+        label("buildingmenu1/buttons/createunit", "Make Unit").AddComponent<createunitbutton>();
         menus[1].AddComponent<hud>();
         foreach (GameObject menu in menus)
         {
-            button(menu.name + "/move", "Move").AddComponent<movebuildingbutton>().parenthud = menu.GetComponent<hud>();
-            button(menu.name + "/rotate", "Rotate").AddComponent<rotatebuildingbutton>();
+            label(menu.name + "/move", "Move").AddComponent<movebuildingbutton>().parenthud = menu.GetComponent<hud>();
+            label(menu.name + "/rotate", "Rotate").AddComponent<rotatebuildingbutton>();
         }
         foreach (string hidden in new[] { "indication", "QuitMessage", "bottom/BuildingMenu", "bottom/TileDrawMenu", "bottom/UnitMenu", "loadpanel", "savepanel", "buildingmenu0", "buildingmenu1" })
             ui.FindChild(hidden).gameObject.SetActive(false);
@@ -127,7 +136,7 @@ public static class start
         if (w.Length == 0)
             return "";
         Transform t = w.Length > 1 ? find(w[1]) : null;
-        if ("click type submit slide".Contains(w[0]) && (t == null || !t.gameObject.activeInHierarchy))
+        if (Array.IndexOf(new[] { "click", "type", "submit", "slide" }, w[0]) >= 0 && (t == null || !t.gameObject.activeInHierarchy))
             return (t == null ? "no such path: " : "not shown: ") + (w.Length > 1 ? w[1] : "") + "\n";
         switch (w[0])
         {
@@ -237,8 +246,6 @@ public static class start
         go.AddComponent<UILabel>().text = text;
         return go;
     }
-
-    static GameObject button(string path, string caption) { return label(path, caption); }
 
     static GameObject toggle(string path)
     {

@@ -265,9 +265,9 @@ namespace UnityEngine
         public static void UnloadAsset(Object asset) { }
     }
 
-    public enum TextureFormat { Alpha8, RGBA32 }
+    public enum TextureFormat { Alpha8 }
 
-    public enum FilterMode { Point, Bilinear }
+    public enum FilterMode { Point }
 
     public class Texture : Object
     {
