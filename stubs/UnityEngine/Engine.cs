@@ -24,8 +24,8 @@ namespace UnityEngine
             public int frame;
         }
 
-        /// <summary>Empties the scene and clears the scripts' static references, as a fresh
-        /// start of the engine does.</summary>
+        /// <summary>Empties the scene and clears the scripts' static references (their
+        /// singletons, compiled beside this stand-in), as a fresh start of the engine does.</summary>
         public static void Reset()
         {
             objects.Clear();
@@ -37,16 +37,11 @@ namespace UnityEngine
             Time.time = 0;
             Time.frameCount = 0;
             Application.quitting = false;
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                if (a.IsDynamic || a.FullName.StartsWith("System") || a.FullName.StartsWith("Microsoft") || a.FullName.StartsWith("xunit"))
-                    continue;
-                foreach (Type t in a.GetTypes())
-                    if (t.IsSubclassOf(typeof(MonoBehaviour)))
-                        foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                            if (!f.IsInitOnly && !f.IsLiteral && typeof(Object).IsAssignableFrom(f.FieldType))
-                                f.SetValue(null, null);
-            }
+            foreach (Type t in typeof(Engine).Assembly.GetTypes())
+                if (t.IsSubclassOf(typeof(MonoBehaviour)))
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsInitOnly && !f.IsLiteral && typeof(Object).IsAssignableFrom(f.FieldType))
+                            f.SetValue(null, null);
         }
 
         /// <summary>One frame: Start once, then Update, on the active behaviours; then the
