@@ -182,6 +182,7 @@ public static class start
                     Engine.Frame();
                 return "";
             case "look":
+                Engine.Frame();
                 return look(ui, "");
             default:
                 return "commands: click PATH, type PATH TEXT, submit PATH, slide PATH VALUE, touch X Y, move X Y, release, key escape, wait SECONDS, look\n";
