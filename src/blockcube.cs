@@ -11,9 +11,10 @@ public class blockcube : MonoBehaviour
     {
         Mesh mesh = GetComponent<MeshFilter>().mesh;
         Vector2[] uv = new Vector2[mesh.vertices.Length];
+        Vector2[] cell = World.tileuv(block);
         for (int i = 0; i < uv.Length; i++)
         {
-            uv[i] = World.tileuv(block)[i % 4];
+            uv[i] = cell[i % 4];
         }
         mesh.uv = uv;
     }
