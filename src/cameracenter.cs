@@ -188,7 +188,7 @@ public class cameracenter : MonoBehaviour
         // The one-second wait lets the indication panel appear before the file work starts.
         yield return new WaitForSeconds(1f);
         BinaryWriter Writer = null;
-        FileStream fs = new FileStream(filename, FileMode.Create);
+        using FileStream fs = new FileStream(filename, FileMode.Create);
         Writer = new BinaryWriter(fs);
         // The fog is saved per world column, indexed x + z * worldX, so it is read from texture
         // pixel (x, z).
@@ -318,7 +318,7 @@ public class cameracenter : MonoBehaviour
     {
         yield return new WaitForSeconds(1f);
         Debug.LogError("LOAD");
-        FileStream fs = new FileStream(filename, FileMode.Open);
+        using FileStream fs = new FileStream(filename, FileMode.Open);
         BinaryReader Reader = null;
         Reader = new BinaryReader(fs);
 
@@ -473,7 +473,7 @@ public class cameracenter : MonoBehaviour
                 if (Random.Range(0, 100) < (8))
                 {
                     Color c = fogtexture.GetPixel(x, y);
-                    if (c.a != 0)
+                    if (c.a != 0 && x >= 0 && x < World.Instance.worldX && y >= 0 && y < World.Instance.worldZ)
                     {
                         for (int i = 0; i < World.Instance.worldY; i++)
                         {
@@ -482,8 +482,8 @@ public class cameracenter : MonoBehaviour
                             if (World.Instance.data[x + i * World.Instance.worldX + y * World.Instance.worldX * World.Instance.worldY] == 0)
                             {
                                 // A tree is placed only when the cell below is solid and the cell
-                                // above is also empty.
-                                if (World.Instance.data[x + (i - 1) * World.Instance.worldX + y * World.Instance.worldX * World.Instance.worldY] > 0 && World.Instance.data[x + (i + 1) * World.Instance.worldX + y * World.Instance.worldX * World.Instance.worldY] == 0)
+                                // above is also empty, both inside the column.
+                                if (i > 0 && i + 1 < World.Instance.worldY && World.Instance.data[x + (i - 1) * World.Instance.worldX + y * World.Instance.worldX * World.Instance.worldY] > 0 && World.Instance.data[x + (i + 1) * World.Instance.worldX + y * World.Instance.worldX * World.Instance.worldY] == 0)
                                 {
                                     GameObject go = World.Instance.insertbuilding(x, i - 1, y, "wood");
                                     if (go != null)

@@ -83,6 +83,14 @@ public class jobs : game
     }
 
     [Fact]
+    public void j05_place_building_near_the_edge()
+    {
+        cc.transform.position = new Vector3(130, 7, 3);
+        place(1001, 130, 2);
+        Assert.Equal("1/8", label("TopUi/Right/people"));
+    }
+
+    [Fact]
     public void j06_draw_block()
     {
         place(1001, 130, 130);
