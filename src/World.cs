@@ -89,7 +89,7 @@ public class World : MonoBehaviour
             buildchunk(x / 16, z / 16 + 1);
     }
 
-    bool inside(int x, int y, int z)
+    public bool inside(int x, int y, int z)
     {
         return x >= 0 && y >= 0 && z >= 0 && x < worldX && y < worldY && z < worldZ;
     }

@@ -473,7 +473,7 @@ public class cameracenter : MonoBehaviour
                 if (Random.Range(0, 100) < (8))
                 {
                     Color c = fogtexture.GetPixel(x, y);
-                    if (c.a != 0 && x >= 0 && x < World.Instance.worldX && y >= 0 && y < World.Instance.worldZ)
+                    if (c.a != 0 && World.Instance.inside(x, 0, y))
                     {
                         for (int i = 0; i < World.Instance.worldY; i++)
                         {
