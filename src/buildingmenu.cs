@@ -18,22 +18,22 @@ public class buildingmenu : MonoBehaviour {
 					grid.transform.parent.localPosition = new Vector3(0, 64, 0);
 					grid.transform.localPosition = new Vector3(-217, 0, 0);
 		
-		GameObject gameBase = (GameObject)Resources.Load("ui/buildingitem");
-		TextAsset s=(TextAsset)Resources.Load("building");
+		GameObject buildingitem = (GameObject)Resources.Load("ui/buildingitem");
+		TextAsset buildingfile=(TextAsset)Resources.Load("building");
 		// Each non-empty line of the building file must parse as an int id present in techdata.
-		string[] roles=s.text.Split(new char[]{'\n'},System.StringSplitOptions.RemoveEmptyEntries);
+		string[] buildingids=buildingfile.text.Split(new char[]{'\n'},System.StringSplitOptions.RemoveEmptyEntries);
 						
 		
 		int i=0;
 		bool issame=false;		
-		for (i=0;i<roles.Length;i++) {
+		for (i=0;i<buildingids.Length;i++) {
 		
-				GameObject ng = Instantiate (gameBase) as GameObject;
+				GameObject ng = Instantiate (buildingitem) as GameObject;
 				ng.transform.parent = grid.transform;
 				ng.transform.localScale = new Vector3 (1, 1, 1);
 				// Items are laid out by hand, 64 units apart, starting at x 0.
 				ng.transform.localPosition = new Vector3 (64 * i, 0, 0);
-				int techid=int.Parse(roles[i]);
+				int techid=int.Parse(buildingids[i]);
 				Debug.LogError("ICON:"+gamemanager.Instance.techdata[techid].iconfilename);
 				ng.GetComponent<buildingselectitem>().id=techid;
 				
@@ -44,7 +44,7 @@ public class buildingmenu : MonoBehaviour {
 				}
 			
 		}
-		Resources.UnloadAsset(s);
+		Resources.UnloadAsset(buildingfile);
 		// Falls back to 1001 when the current building is absent from the listed ids.
 		if (!issame) {
 			cameracenter.Instance.currentbuilding = 1001;

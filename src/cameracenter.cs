@@ -446,8 +446,8 @@ public class cameracenter : MonoBehaviour
     public void deactivebottominterface()
     {
         Transform tr = uiroot.Instance.transform.FindChild("bottom");
-        foreach(Transform i in tr)
-            i.gameObject.SetActive(false);
+        foreach(Transform child in tr)
+            child.gameObject.SetActive(false);
     }
     /// <summary>
     /// Wraps only once, so -370 becomes -10, while -730 stays below -360 and is then clamped.
@@ -511,10 +511,10 @@ public class cameracenter : MonoBehaviour
         // Income is people * 8 per second. Time accumulates until at least one whole unit is due.
         // For example, with 3 people and 0.05 s, 3*480*0.05/60 = 1.2 gives 1, and the 0.2
         // remainder is dropped when gametime is reset.
-        int xx= (int)(data.people * 480 * gametime / 60f);
-        if (xx > 0)
+        int income = (int)(data.people * 480 * gametime / 60f);
+        if (income > 0)
         {
-            int money = data.money + xx;
+            int money = data.money + income;
             // Money never goes above moneylimit.
             if (money >= data.moneylimit)
                 money = data.moneylimit;
@@ -538,7 +538,7 @@ public class cameracenter : MonoBehaviour
         if (obj.GetComponent<building>().gamemenu != null)
             return;
         // menutype is an index into buildingmenus, so it must be below buildingmenus.Length.
-        int td=gamemanager.Instance.techdata[obj.GetComponent<building>().id].menutype;
+        int menutype=gamemanager.Instance.techdata[obj.GetComponent<building>().id].menutype;
         for (int i = 0; i < buildingmenus.Length; i++)
         {
             buildingmenus[i].SetActive(false);
@@ -553,9 +553,9 @@ public class cameracenter : MonoBehaviour
         {
             angle -= 360;
         }
-        Debug.LogError("MENU TYPE:" + td);
-        buildingmenus[td].SetActive(true);
-        buildingmenus[td].GetComponent<hud>().hudposition = obj.transform;
+        Debug.LogError("MENU TYPE:" + menutype);
+        buildingmenus[menutype].SetActive(true);
+        buildingmenus[menutype].GetComponent<hud>().hudposition = obj.transform;
         currentselectedbuilding = obj;
     }
     private float gametime = 0;
@@ -851,8 +851,8 @@ public class cameracenter : MonoBehaviour
                             if (Physics.Raycast(ray, out hit, 1000, 1 << LayerMask.NameToLayer("Pan")))
                             {
                                 Debug.LogError("HIT:" + hit.collider.gameObject.name + "::" + hit.collider.gameObject.transform.parent);
-                                Vector3 per = prevscrollpos - hit.point;
-                                Vector3 moveVec = new Vector3(per.x, 0, per.z);
+                                Vector3 delta = prevscrollpos - hit.point;
+                                Vector3 moveVec = new Vector3(delta.x, 0, delta.z);
                                 Debug.LogError("Moving:" + moveVec);
                                 // Moves shorter than 0.1 units (squared length under 0.01) are
                                 // ignored to stop jitter.
