@@ -156,7 +156,7 @@ public class World : MonoBehaviour
 
     public GameObject insertbuilding(int x, int y, int z, string filename)
     {
-        GameObject go = Instantiate(Resources.Load("building/" + filename) as GameObject) as GameObject;
+        GameObject go = Instantiate(Resources.Load("building/" + filename)) as GameObject;
         if (!insertcheck(x, y, z, go.GetComponent<building>()))
         {
             Destroy(go);

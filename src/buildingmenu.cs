@@ -24,9 +24,8 @@ public class buildingmenu : MonoBehaviour {
 		string[] buildingids=buildingfile.text.Split(new char[]{'\n'},System.StringSplitOptions.RemoveEmptyEntries);
 						
 		
-		int i=0;
 		bool issame=false;		
-		for (i=0;i<buildingids.Length;i++) {
+		for (int i=0;i<buildingids.Length;i++) {
 		
 				GameObject ng = Instantiate (buildingitem) as GameObject;
 				ng.transform.parent = grid.transform;

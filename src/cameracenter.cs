@@ -187,9 +187,8 @@ public class cameracenter : MonoBehaviour
     {
         // The one-second wait lets the indication panel appear before the file work starts.
         yield return new WaitForSeconds(1f);
-        BinaryWriter Writer = null;
         using FileStream fs = new FileStream(filename, FileMode.Create);
-        Writer = new BinaryWriter(fs);
+        BinaryWriter Writer = new BinaryWriter(fs);
         // The fog is saved per world column, indexed x + z * worldX, so it is read from texture
         // pixel (x, z).
         byte[] fogarray = new byte[World.Instance.worldX * World.Instance.worldZ];
@@ -319,8 +318,7 @@ public class cameracenter : MonoBehaviour
         yield return new WaitForSeconds(1f);
         Debug.LogError("LOAD");
         using FileStream fs = new FileStream(filename, FileMode.Open);
-        BinaryReader Reader = null;
-        Reader = new BinaryReader(fs);
+        BinaryReader Reader = new BinaryReader(fs);
 
         // The read order here must match the write order in savefile exactly: version, money,
         // money limit, people, people limit, fog bytes, block bytes, object count, then id, x, y,
@@ -337,8 +335,7 @@ public class cameracenter : MonoBehaviour
         // Existing objects are cleared before the saved ones are inserted, so a load never adds to
         // the previous world.
         World.Instance.resetobject();
-        byte[] fogarray = new byte[World.Instance.worldX * World.Instance.worldZ];
-        fogarray = Reader.ReadBytes(World.Instance.worldX*World.Instance.worldZ);
+        byte[] fogarray = Reader.ReadBytes(World.Instance.worldX*World.Instance.worldZ);
         for (int y = 0; y < World.Instance.worldZ; y++)
         {
             for (int x = 0; x < World.Instance.worldX; x++)
@@ -356,8 +353,7 @@ public class cameracenter : MonoBehaviour
         
         fogtexture.Apply();
         fogarray = null;
-        byte[] byteArray = new byte[World.Instance.worldX*World.Instance.worldY * World.Instance.worldZ];
-        byteArray = Reader.ReadBytes(World.Instance.worldX * World.Instance.worldY * World.Instance.worldZ);
+        byte[] byteArray = Reader.ReadBytes(World.Instance.worldX * World.Instance.worldY * World.Instance.worldZ);
         for (int i = 0; i < byteArray.Length; i++)
         {
             // Stored bytes of 128 to 255 become negative when cast to sbyte and are then forced to
@@ -470,7 +466,7 @@ public class cameracenter : MonoBehaviour
             {
                 // Each pixel has an 8% chance to try for a tree. This applies only while the pixel
                 // is still fogged, so ground that is already revealed never gets new trees.
-                if (Random.Range(0, 100) < (8))
+                if (Random.Range(0, 100) < 8)
                 {
                     Color c = fogtexture.GetPixel(x, y);
                     if (c.a != 0 && World.Instance.inside(x, 0, y))
@@ -491,8 +487,7 @@ public class cameracenter : MonoBehaviour
                                         // Centers the tree in its cell; the random yaw varies the
                                         // look of each tree.
                                         go.transform.position = new Vector3(x + 0.5f, i - 1, y + 0.5f);
-                                        Quaternion tempQ = Quaternion.Euler(new Vector3(-90, Random.Range(0, 360.0f), 0));
-                                        go.transform.localRotation = tempQ;
+                                        go.transform.localRotation = Quaternion.Euler(new Vector3(-90, Random.Range(0, 360.0f), 0));
                                     }
                                 }
                                 break;
@@ -696,8 +691,8 @@ public class cameracenter : MonoBehaviour
                             switch (currentstatus)
                             {
                                 case DrawingStatus.BatchingUnit:
-                                    lastposition = a = World.Instance.AddBlockPosition(new Vector3(0, 60, 0));
-                                    tempselectedbuilding = Instantiate(Resources.Load("building/" + gamemanager.Instance.techdata[currentbuilding].filename) as GameObject) as GameObject;
+                                    lastposition = World.Instance.AddBlockPosition(new Vector3(0, 60, 0));
+                                    tempselectedbuilding = Instantiate(Resources.Load("building/" + gamemanager.Instance.techdata[currentbuilding].filename)) as GameObject;
                                     // The preview goes on layer 0 so raycasts limited to the
                                     // Building layer pass through it.
                                     tempselectedbuilding.layer = 0;
@@ -711,8 +706,8 @@ public class cameracenter : MonoBehaviour
                                     }
                                     else
                                     {
-                                        lastposition = a = World.Instance.AddBlockPosition(new Vector3(0, 60, 0));
-                                        tempselectedbuilding = Instantiate(Resources.Load("building/" + gamemanager.Instance.techdata[currentbuilding].filename) as GameObject) as GameObject;
+                                        lastposition = World.Instance.AddBlockPosition(new Vector3(0, 60, 0));
+                                        tempselectedbuilding = Instantiate(Resources.Load("building/" + gamemanager.Instance.techdata[currentbuilding].filename)) as GameObject;
 
                                         tempselectedbuilding.layer = 0;
                                         tempselectedbuilding.transform.position = lastposition;
@@ -803,7 +798,7 @@ public class cameracenter : MonoBehaviour
 
                 if (tempselectedbuilding != null)
                 {
-                    lastposition = a = World.Instance.AddBlockPosition(new Vector3(0, 60, 0));
+                    lastposition = World.Instance.AddBlockPosition(new Vector3(0, 60, 0));
                     tempselectedbuilding.transform.position = lastposition;
                     return;
                 }
@@ -872,7 +867,7 @@ public class cameracenter : MonoBehaviour
                 {
                     if (currentstatus == DrawingStatus.Drawing)
                     {
-                        lastposition = a = World.Instance.InsertBlockCursor(new Vector3(0, 60, 0));
+                        lastposition = World.Instance.InsertBlockCursor(new Vector3(0, 60, 0));
                         addTempCube.transform.position = lastposition + new Vector3(0.5f, -0.5f, 0.5f);
                     }
                     else if (currentstatus == DrawingStatus.Eraing)
@@ -1009,7 +1004,7 @@ public class cameracenter : MonoBehaviour
                 if (data.people == 0)
                 {
                     setpeople(data.people + 1, data.peoplelimit + 8);
-                    Instance.temppeople++;
+                    temppeople++;
                 }
                 else
                     setpeople(data.people , data.peoplelimit + 8);

@@ -25,7 +25,7 @@ public class filepanel : MonoBehaviour
         System.Array.Sort(files);
         for (int i = 0; i < files.Length; i++)
         {
-            GameObject go = Instantiate(Resources.Load("ui/filenameitem") as GameObject) as GameObject;
+            GameObject go = Instantiate(Resources.Load("ui/filenameitem")) as GameObject;
             go.transform.parent = grid.transform;
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = new Vector3(0, -40 * i, 0);

@@ -16,7 +16,7 @@ public class hud : MonoBehaviour
     {
         // Converts screen pixels into NGUI units, for example 720 manual height on a 1080 pixel
         // screen gives 0.667.
-        float resolutionRate = (float)uiroot.Instance.GetComponent<UIRoot>().manualHeight / (float)Screen.height;
+        float resolutionRate = (float)uiroot.Instance.GetComponent<UIRoot>().manualHeight / Screen.height;
          Vector3 vpos = Camera.main.WorldToScreenPoint(hudposition.position + new Vector3(0,3,0));
         // Shifts the origin to the screen centre, for example x 960 on a 1920 width becomes 0
         // before scaling.

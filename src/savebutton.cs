@@ -8,7 +8,7 @@ public class savebutton : MonoBehaviour
         if (savepanel.Instance.selectedfilename.Length > 0)
         {
             AdlibPlugin.LoadInterstitialAd();
-            savepanel.Instance.gameObject.transform.gameObject.SetActive(false);
+            savepanel.Instance.gameObject.SetActive(false);
             uiroot.Instance.transform.FindChild("indication").gameObject.SetActive(true);
             uiroot.Instance.transform.FindChild("indication/Content").GetComponent<UILabel>().text = "Saving";
             // Becomes the current name, which the quit dialog's save button also uses.

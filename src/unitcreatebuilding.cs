@@ -11,7 +11,7 @@ public class unitcreatebuilding : building
         if (cameracenter.Instance.data.money >= gamemanager.Instance.techdata[unitid].price)
         {
             cameracenter.Instance.setmoney(cameracenter.Instance.data.money - gamemanager.Instance.techdata[unitid].price);
-            gamemenu = Instantiate(Resources.Load("ui/gamemenu") as GameObject) as GameObject;
+            gamemenu = Instantiate(Resources.Load("ui/gamemenu")) as GameObject;
             gamemenu.transform.parent = uiroot.Instance.transform;
             gamemenu.transform.localScale = Vector3.one;
             gamemenu.GetComponent<hud>().hudposition = transform;

@@ -28,8 +28,7 @@ public class unitmenu : MonoBehaviour
         char[] lineSplit = new char[] {'\n'};
         // Blank lines are dropped, but a trailing carriage return still reaches int.Parse.
         string[] unitids = unitidsfile.text.Split(lineSplit,System.StringSplitOptions.RemoveEmptyEntries);
-        int i = 0;
-        for (i = 0; i < unitids.Length; i++)
+        for (int i = 0; i < unitids.Length; i++)
         {
             
             GameObject go = Instantiate(unititem) as GameObject;
